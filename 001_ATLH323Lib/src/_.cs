@@ -56,6 +56,24 @@ namespace ATLH323Lib {
   }
 
   /// <summary>
+  /// What managed callers subscribe through: one event per _IH323Events method. The runtime finds
+  /// and creates the event provider for a COM object through ComEventInterface.
+  /// </summary>
+  [ComEventInterface(typeof(_IH323Events), typeof(_IH323Events_EventProvider))]
+  [ComVisible(false)]
+  public interface _IH323Events_Event {
+    event _IH323Events_RemoteUserInputEventHandler RemoteUserInput;
+    event _IH323Events_ReceivedCallEventHandler ReceivedCall;
+    event _IH323Events_RemoteRingingEventHandler RemoteRinging;
+    event _IH323Events_RemoteBusyEventHandler RemoteBusy;
+    event _IH323Events_ConnectedEventHandler Connected;
+    event _IH323Events_DisconnectedEventHandler Disconnected;
+    event _IH323Events_ErrorEventHandler Error;
+    event _IH323Events_SoundRxDeviceEventHandler SoundRxDevice;
+    event _IH323Events_SoundTxDeviceEventHandler SoundTxDevice;
+  }
+
+  /// <summary>
   /// Not exposed to COM; these handlers exist for managed subscribers and each mirrors the
   /// parameters of the interface method with the same name.
   /// </summary>
