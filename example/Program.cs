@@ -1,6 +1,8 @@
 using System;
 using System.Runtime.InteropServices;
+using System.Threading;
 using ATLH323Lib;
+using oles;
 using Stubs;
 
 /// <summary>
@@ -30,5 +32,25 @@ static class Program
         component.Fire(2, "bob");
         ((IDisposable)phone).Dispose();
         component.Fire(5, "bob");
+
+        // The client's side of a script: print what it asks for and answer its queries.
+        OleScript script = new OleScript();
+        script.OnMsg += (s, e) => Console.WriteLine("Msg to " + ((OleScriptEventArgs)e).Arg1 + ": " + ((OleScriptEventArgs)e).Arg2);
+        script.OnJoin += (s, e) => Console.WriteLine("Join " + ((OleScriptEventArgs)e).Arg1);
+        script.OnMe += (s, e) => ((OleScriptEventArgs)e).Arg1 = "ann";
+        script.OnIsOp += (s, e) => ((OleScriptEventArgs)e).Arg1 = bool.TrueString;
+        script.OnTimerElapsed += (s, e) => Console.WriteLine("Timer runs " + ((OleScriptEventArgs)e).Arg1);
+
+        // What a script calls.
+        script.Join("#lobby");
+        script.Msg("#lobby", "hello, I am " + script.Me + (script.IsOp("#lobby", script.Me) ? " (op)" : ""));
+        script.TimerCreate("greet", 50, 2);
+        script.TimerStart("greet", "wave", null);
+        while (script.TimerStatus("greet") == 1)
+        {
+            Thread.Sleep(10);
+        }
+        Console.WriteLine("Timer looped " + script.TimerLoops("greet") + " times");
+        script.TimerDestroy("greet");
     }
 }
