@@ -10,8 +10,8 @@ namespace ATLH323Lib {
   /// </summary>
   [ComImport()]
   [Guid("FDD4C8C2-69C9-11D3-9DC8-525400E38CF9")]
-  [TypeLibType(((short) (0x1000)))]
-  [InterfaceType(((short) (2)))]
+  [TypeLibType(TypeLibTypeFlags.FDispatchable)]
+  [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
   public interface _IH323Events {
     
     /// <summary>

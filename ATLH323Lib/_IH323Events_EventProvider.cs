@@ -50,7 +50,7 @@ namespace ATLH323Lib
             // surfaces as an exception. In that case m_ConnectionPoint stays null and the next add
             // retries.
             m_ConnectionPointContainer.FindConnectionPoint(ref tmpIID, out tmpConnectionPoint);
-            m_ConnectionPoint = (IConnectionPoint)tmpConnectionPoint;
+            m_ConnectionPoint = tmpConnectionPoint;
             m_aEventSinkHelpers = new ArrayList();
         }
         #endregion
