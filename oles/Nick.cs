@@ -17,15 +17,15 @@ namespace oles
         /// Expects nick at index 0, host at 1 and user at 2, which differs from the other
         /// constructor's parameter order.
         /// </summary>
-        public Nick(string[] user)
+        public Nick(string[] parts)
         {
-            nick = user[0];
+            nick = parts[0];
             // A shorter array leaves the missing parts as empty strings; with only one element
             // both host and user stay empty.
             try
             {
-                this.host = user[1];
-                this.user = user[2];
+                this.host = parts[1];
+                this.user = parts[2];
             }
             catch { }
         }
